@@ -11,7 +11,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Lannetra.Components.MultiImageViewer181.Internal;
 using Lannetra.Components.MultiImageViewer181.Properties;
-using ExternalProgramStartedEventArgs = Lannetra.Components.MultiImageViewer181.Internal.ExternalProgramStartedEventArgs;
+using ExternalProgramStartedEventArgs = Lannetra.Components.MultiImageViewer181.ExternalProgramStartedEventArgs;
 
 namespace Lannetra.Components.MultiImageViewer181
 {
@@ -456,7 +456,7 @@ namespace Lannetra.Components.MultiImageViewer181
             CheckSeparatorsVisibility();
         }
 
-        private void OnExternalProgramStarted(object sender, Internal.ExternalProgramStartedEventArgs e)
+        private void OnExternalProgramStarted(object sender, ExternalProgramStartedEventArgs e)
         {
             if (ExternalProgramStarted != null)
             {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Lannetra.Components.MultiImageViewer181.Internal;
 
 namespace Lannetra.Components.MultiImageViewer181
 {

@@ -1,0 +1,8 @@
+namespace Lannetra.Components.MultiImageViewer181
+{
+    public enum ButtonVisibility
+    {
+        Yes,
+        No
+    }
+}
