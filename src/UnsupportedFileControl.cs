@@ -33,12 +33,32 @@ namespace Lannetra.Components.MultiImageViewer181
                                                                     ".cpl",
                                                                     ".dll",
                                                                     ".exe",
+                                                                    ".hta",
                                                                     ".inf",
+                                                                    ".jar",
+                                                                    ".js",
+                                                                    ".jse",
+                                                                    ".lnk",
                                                                     ".msc",
+                                                                    ".msi",
                                                                     ".msp",
+                                                                    ".mst",
                                                                     ".pif",
+                                                                    ".ps1",
                                                                     ".reg",
-                                                                    ".scr"
+                                                                    ".scf",
+                                                                    ".scr",
+                                                                    ".sct",
+                                                                    ".shb",
+                                                                    ".shs",
+                                                                    ".url",
+                                                                    ".vb",
+                                                                    ".vbe",
+                                                                    ".vbs",
+                                                                    ".ws",
+                                                                    ".wsc",
+                                                                    ".wsf",
+                                                                    ".wsh"
                                                                  };
 
         #endregion
@@ -97,11 +117,6 @@ namespace Lannetra.Components.MultiImageViewer181
             {
                 _openButtonPressedFlag = true;
                 _aTimer.Start();
-                if (ReadOnlyFlagForUnsuportedFile)
-                {
-                    // SetAttributes replaces the file's attributes with ReadOnly alone.
-                    File.SetAttributes(_path, FileAttributes.ReadOnly);
-                }
                 // With shell execute, a document path opens in the program registered for its
                 // extension.
                 var startInfo = new ProcessStartInfo
@@ -110,12 +125,21 @@ namespace Lannetra.Components.MultiImageViewer181
                 };
                 try
                 {
+                    if (ReadOnlyFlagForUnsuportedFile)
+                    {
+                        // ReadOnly is added to the file's attributes; a file that cannot take it
+                        // is reported as a failed launch.
+                        File.SetAttributes(_path, File.GetAttributes(_path) | FileAttributes.ReadOnly);
+                    }
                     var process = Process.Start(startInfo);
                     // Process.Start returns null when no new process is started, for example when
                     // an already running instance takes the file. This is reported as a failure
                     // with ProcessId -1.
                     if (process != null)
+                    {
                         HandleExternalProgramStartedEvent(true, null, process.Id);
+                        process.Dispose();
+                    }
                     else
                         HandleExternalProgramStartedEvent(false, "Unknown", -1);
                 }
@@ -223,7 +247,9 @@ namespace Lannetra.Components.MultiImageViewer181
             {
                 Icon icon = Icon.ExtractAssociatedIcon(progIconPath);
                 if (icon != null)
-                    _programIcon = new Bitmap(icon.ToBitmap());
+                    using (icon)
+                    using (var iconBitmap = icon.ToBitmap())
+                        _programIcon = new Bitmap(iconBitmap);
                 else
                     return;
             }
@@ -258,15 +284,17 @@ namespace Lannetra.Components.MultiImageViewer181
                     {
                         // For a quoted command this takes the text between the first two quotes,
                         // so "C:\App\app.exe" "%1" gives C:\App\app.exe. Without a closing quote
-                        // the length is negative and Substring throws.
-                        programPath = verb.Command.Substring(1, verb.Command.IndexOf('"', 1) - 1);
+                        // the length is negative and Substring throws. An unquoted command is
+                        // taken up to the first space, so C:\App\app.exe "%1" gives C:\App\app.exe.
+                        programPath = verb.Command.StartsWith("\"")
+                            ? verb.Command.Substring(1, verb.Command.IndexOf('"', 1) - 1)
+                            : verb.Command.Substring(0, verb.Command.IndexOf(" "));
                     }
                     catch (Exception)
                     {
-                        // For an unquoted command this takes the text up to the first space, so
-                        // C:\Windows\notepad.exe %1 gives C:\Windows\notepad.exe. With no space
-                        // this throws too, and the caller's catch then shows the
-                        // unknown-association state.
+                        // For a quoted command without a closing quote this takes the text up to
+                        // the first space. With no space this throws too, and the caller's catch
+                        // then shows the unknown-association state.
                         programPath = verb.Command.Substring(0, verb.Command.IndexOf(" "));
                     }
 

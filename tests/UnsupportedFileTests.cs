@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Lannetra.Components.MultiImageViewer181;
@@ -27,11 +29,12 @@ namespace MultiImageViewer.Tests
                 key.SetValue(string.Empty, "\"" + Program + "\" \"%1\"");
             new FileAssociationInfo(".mivtest").Create(ProgId);
             new FileAssociationInfo(".bat").Create(ProgId);
+            new FileAssociationInfo(".vbs").Create(ProgId);
         }
 
         public void Dispose()
         {
-            foreach (var key in new[] { ProgId, ".mivtest", ".bat", ".mivone", ".mivtwo", "MultiImageViewerTests.Other" })
+            foreach (var key in new[] { ProgId, ".mivtest", ".bat", ".vbs", ".mivone", ".mivtwo", "MultiImageViewerTests.Other" })
                 Registry.ClassesRoot.DeleteSubKeyTree(key, false);
         }
 
@@ -68,7 +71,49 @@ namespace MultiImageViewer.Tests
                 viewer.UnsupportedMessage = "Kein Viewer für {0}";
                 viewer.Load("/nowhere/letter.mivtest");
                 Assert.Equal("Kein Viewer für Testdokument", Message());
+
+                // An unquoted program followed by a quoted argument names the program too.
+                using (var key = Registry.ClassesRoot.CreateSubKey(ProgId + @"\shell\open\command"))
+                    key.SetValue(string.Empty, Program + " \"%1\"");
+                viewer.Load("/nowhere/letter.mivtest");
+                Assert.Equal("In MultiImageViewer.Tests öffnen", OpenButton().Text);
             });
+        }
+
+        [Fact]
+        public void AFileThatCannotBeMadeReadOnlyIsReportedAsNotStarted()
+        {
+            var path = Path.Combine(Path.GetDirectoryName(Program), "immutable.mivtest");
+            File.WriteAllText(path, "text");
+            Assert.Equal(0, Chattr("+i", path));
+            try
+            {
+                _host.Run(viewer =>
+                {
+                    ExternalProgramStartedEventArgs started = null;
+                    viewer.ExternalProgramStarted += (sender, e) => started = e;
+                    viewer.Load(path);
+
+                    OpenButton().PerformClick();
+                    Assert.False(started.Success);
+                    Assert.Equal(-1, started.ProcessId);
+                    Assert.NotNull(started.Reason);
+                });
+            }
+            finally
+            {
+                Chattr("-i", path);
+                File.Delete(path);
+            }
+        }
+
+        private static int Chattr(string flag, string path)
+        {
+            using (var chattr = Process.Start("chattr", flag + " " + path))
+            {
+                chattr.WaitForExit();
+                return chattr.ExitCode;
+            }
         }
 
         [Fact]
@@ -82,6 +127,9 @@ namespace MultiImageViewer.Tests
 
                 viewer.Load("/nowhere/run.bat");
                 Assert.Equal("Dateien vom Typ .bat können nicht angezeigt werden.", Message());
+                Assert.False(OpenButton().Visible);
+                viewer.Load("/nowhere/run.vbs");
+                Assert.Equal("Dateien vom Typ .vbs können nicht angezeigt werden.", Message());
                 Assert.False(OpenButton().Visible);
 
                 viewer.OpenInExternalAppUnsupportedFile = false;
