@@ -292,9 +292,9 @@ namespace Lannetra.Components.MultiImageViewer181
 
         private void OnControlSizeChanged(object sender, EventArgs e)
         {
-            // Only the PDF viewer re-seeks its current page after a resize. _page may still be
-            // null here if no page has been selected yet.
-            if (_currentImageViewerControl != null && _currentImageViewerControl.HasPages && _currentImageViewerControl.GetType() == typeof(PdfImageViewer))
+            // Only the PDF viewer re-seeks its current page after a resize, once a page has been
+            // selected.
+            if (_currentImageViewerControl != null && _currentImageViewerControl.HasPages && _currentImageViewerControl.GetType() == typeof(PdfImageViewer) && _page != null)
             {
                 _page.GoToPage();
             }
@@ -876,8 +876,10 @@ namespace Lannetra.Components.MultiImageViewer181
 
             _currentImageViewerControl.CurrentPage--;
             // The combo index is the zero-based page number. Setting it raises
-            // SelectedPageChanged, which moves the viewer to that page again.
-            toolStripButtonPageSelectorCombo.SelectedIndex = _currentImageViewerControl.CurrentPage;
+            // SelectedPageChanged, which moves the viewer to that page again. A viewer without
+            // pages has an empty combo.
+            if (_currentImageViewerControl.HasPages)
+                toolStripButtonPageSelectorCombo.SelectedIndex = _currentImageViewerControl.CurrentPage;
             toolStripButtonNext.Enabled = _currentImageViewerControl.CanMoveNext;
             toolStripButtonPrevious.Enabled = _currentImageViewerControl.CanMovePrevious;
         }
@@ -897,7 +899,8 @@ namespace Lannetra.Components.MultiImageViewer181
             }
 
             _currentImageViewerControl.CurrentPage++;
-            toolStripButtonPageSelectorCombo.SelectedIndex = _currentImageViewerControl.CurrentPage;
+            if (_currentImageViewerControl.HasPages)
+                toolStripButtonPageSelectorCombo.SelectedIndex = _currentImageViewerControl.CurrentPage;
             toolStripButtonNext.Enabled = _currentImageViewerControl.CanMoveNext;
             toolStripButtonPrevious.Enabled = _currentImageViewerControl.CanMovePrevious;
         }

@@ -73,6 +73,8 @@ namespace Lannetra.Components.MultiImageViewer181
 
         private void LoadDocument(PdfDocument pdfDocument)
         {
+            if (_pdfDocument != null)
+                _pdfDocument.Dispose();
             _pdfDocument = pdfDocument;
             _viewer.Load(_pdfDocument);
             // The zoom that fit-height produces on load is kept as the base for every later
@@ -258,8 +260,11 @@ namespace Lannetra.Components.MultiImageViewer181
 
         public override void Find(string text)
         {
-            // The search is case-insensitive and not limited to whole words.
-            _pdfDocument.Search(text, false, false);
+            // The search is case-insensitive and not limited to whole words. The first match's
+            // page is shown.
+            var matches = _pdfDocument.Search(text, false, false);
+            if (matches.Count > 0)
+                CurrentPage = matches[0].Page;
         }
 
         bool _disposed;

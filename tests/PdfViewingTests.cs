@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Lannetra.Components.MultiImageViewer181;
 using PdfiumViewer;
@@ -31,6 +32,33 @@ namespace MultiImageViewer.Tests
                 _host.Item<ToolStripComboBox>("PageSelectorCombo").SelectedIndex = 1;
                 Assert.Equal(1, pdf.CurrentPage);
             });
+        }
+
+        [Fact]
+        public void AResizeBeforeAnyPageIsSelectedLeavesThePage()
+        {
+            _host.Run(viewer =>
+            {
+                // The owner takes every toolbar event, the first page selection too.
+                viewer.ToolStripButtonClickEventFired += (sender, e) => e.Handled = true;
+                viewer.Load(ViewerHost.DataFile("two-pages.pdf"));
+                viewer.FindForm().Width -= 50;
+                Assert.Equal(0, _host.ViewerOf<PdfImageViewer>().CurrentPage);
+            });
+        }
+
+        [Fact]
+        public void LoadingAnotherDocumentClosesThePreviousOne()
+        {
+            using (var pdf = new PdfImageViewer())
+            {
+                pdf.LoadFile(ViewerHost.DataFile("two-pages.pdf"));
+                var first = (PdfDocument)typeof(PdfImageViewer).GetField("_pdfDocument", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pdf);
+                using (var stream = File.OpenRead(ViewerHost.DataFile("two-pages.pdf")))
+                    pdf.LoadFile(stream);
+                Assert.Equal(0, first.PageCount);
+                Assert.Equal(2, pdf.NumPages);
+            }
         }
 
         [Fact]
@@ -87,6 +115,7 @@ namespace MultiImageViewer.Tests
             {
                 viewer.Load(ViewerHost.DataFile("two-pages.pdf"));
                 _host.ViewerOf<PdfImageViewer>().Find("banana");
+                Assert.Equal(1, _host.ViewerOf<PdfImageViewer>().CurrentPage);
             });
             using (var document = PdfDocument.Load(ViewerHost.DataFile("two-pages.pdf")))
             {
