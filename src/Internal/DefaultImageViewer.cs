@@ -230,7 +230,7 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
 
         private void _displayBox_MouseLeave(object sender, EventArgs e)
         {
-            if (_displayPanel.Focused)
+            if (!_displayPanel.Focused)
             {
                 _displayPanel.Focus();
             }
@@ -272,6 +272,8 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
             if (!image.Equals(_currentFrame))
             {
                 image.SelectActiveFrame(FrameDimension.Page, _currentPage);
+                if (_currentFrame != null)
+                    _currentFrame.Dispose();
                 _currentFrame = image;
             }
 
@@ -316,6 +318,7 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
 
                 // Sets orientation for the following page from this page's shape.
                 e.PageSettings.Landscape = pageCopy.Width > pageCopy.Height;
+                pageCopy.Dispose();
                 
                 // E.g. ToPage 4 after printing index 2 leaves _printIndex 3 < 4, so another page
                 // follows.
@@ -390,6 +393,8 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
 
         private void LoadImage(Image image)
         {
+            if (_image != null)
+                _image.Dispose();
             _image = image;
             SetCurrentPage(0, _image);
         }

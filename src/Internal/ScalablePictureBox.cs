@@ -29,6 +29,8 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
                 _zoom = value;
                 // OnPaint applies this matrix, so painting uses the same scale as the size set
                 // below.
+                if (_transformMatrix != null)
+                    _transformMatrix.Dispose();
                 _transformMatrix = new Matrix(value, 0, 0, value, 0, 0);
                 if (Image != null)
                 {
@@ -101,6 +103,7 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
                             frame.SelectActiveFrame(FrameDimension.Page, i);
 
                             Image.SaveAdd(frame, encoderParameters);
+                            frame.Dispose();
                         }
                     }
                     
