@@ -247,9 +247,9 @@ namespace Lannetra.Components.MultiImageViewer181
                 return false;
             }
 
-            // 0x20a is WM_MOUSEWHEEL; the original parameters are sent straight to the viewer's
-            // window so it scrolls even when it does not have focus.
-            NativeMethods.SendMessage(_currentImageViewerControl.Handle, 0x20a, wParam, lParam);
+            // The original parameters are sent straight to the viewer's window so it scrolls even
+            // when it does not have focus.
+            NativeMethods.SendMessage(_currentImageViewerControl.Handle, (int)MouseHook.MouseMessages.WM_MOUSEWHEEL, wParam, lParam);
 
             return true;
         }

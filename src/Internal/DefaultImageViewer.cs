@@ -58,7 +58,7 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
         {
             // Forwards mouse-wheel messages to the picture box. The flag stops the forwarded
             // message from being handled again if it returns here.
-            if ((m.Msg == 522) && !_isAlreadyProcessingMouseWheelMessage && !Application.MessageLoop && _displayBox != null)
+            if ((m.Msg == (int)MouseHook.MouseMessages.WM_MOUSEWHEEL) && !_isAlreadyProcessingMouseWheelMessage && !Application.MessageLoop && _displayBox != null)
             {
                 _isAlreadyProcessingMouseWheelMessage = true;
                 NativeMethods.SendMessage(_displayBox.Handle, m.Msg, m.WParam, m.LParam);
