@@ -11,7 +11,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Lannetra.Components.MultiImageViewer181.Internal;
 using Lannetra.Components.MultiImageViewer181.Properties;
-using ExternalProgramStartedEventArgs = Lannetra.Components.MultiImageViewer181.ExternalProgramStartedEventArgs;
 
 namespace Lannetra.Components.MultiImageViewer181
 {
@@ -954,7 +953,7 @@ namespace Lannetra.Components.MultiImageViewer181
 
                 // The typed number is used as a 1-based page number, like the combo items built in
                 // CreateViewer, which start at 1.
-                _page = new Page(Convert.ToInt32(pageNoAsString), _currentImageViewerControl);
+                _page = new Page(pageNumberAsInt, _currentImageViewerControl);
             }
 
             _page.GoToPage();

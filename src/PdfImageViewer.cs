@@ -87,7 +87,7 @@ namespace Lannetra.Components.MultiImageViewer181
         {
             // Zoom goes back to the load-time value and the page is reapplied before the new mode
             // is set.
-            _viewer.Zoom = (double)_initialZoomFactor;
+            _viewer.Zoom = _initialZoomFactor;
             _viewer.Page = CurrentPage;
             _viewer.ZoomMode = pdfViewerZoomMode;
         }
@@ -157,7 +157,7 @@ namespace Lannetra.Components.MultiImageViewer181
             }
             set
             {
-                _viewer.Zoom = (double)value;
+                _viewer.Zoom = value;
             }
         }
 

@@ -71,7 +71,7 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
         {
             // Installs at most once. The hook is local to the calling thread.
             if (_hookId == IntPtr.Zero)
-                _hookId = NativeMethods.SetWindowsHookEx(WH_MOUSE, _proc, IntPtr.Zero, (uint)NativeMethods.GetCurrentThreadId());
+                _hookId = NativeMethods.SetWindowsHookEx(WH_MOUSE, _proc, IntPtr.Zero, NativeMethods.GetCurrentThreadId());
         }
 
         public void Unhook()
