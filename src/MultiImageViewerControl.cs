@@ -604,9 +604,9 @@ namespace Lannetra.Components.MultiImageViewer181
                 return;
             }
 
-            var fitToScreen = comboBox.SelectedItem as IZoom;
+            var zoom = comboBox.SelectedItem as IZoom;
 
-            if (fitToScreen == null)
+            if (zoom == null)
             {
                 var zoomAsString = comboBox.Text;
                 // Typed text such as "150%" is read with the invariant culture as 150 and divided
@@ -616,7 +616,7 @@ namespace Lannetra.Components.MultiImageViewer181
 
                 try
                 {
-                    fitToScreen = new ValueZoomFactor(float.Parse(zoomAsString, CultureInfo.InvariantCulture.NumberFormat) / 100);
+                    zoom = new ValueZoomFactor(float.Parse(zoomAsString, CultureInfo.InvariantCulture.NumberFormat) / 100);
                 }
                 catch (FormatException)
                 {
@@ -626,7 +626,7 @@ namespace Lannetra.Components.MultiImageViewer181
                 }
             }
 
-            Zoom(fitToScreen);
+            Zoom(zoom);
         }
 
         private void SetBrowsingControlsVisibility(BrowsingControlsVisibility browsingControlsVisibility)
@@ -1231,7 +1231,7 @@ namespace Lannetra.Components.MultiImageViewer181
             base.Dispose(disposing);
         }
 
-        #region Desiger
+        #region Designer
 
         private void InitializeComponent()
         {

@@ -72,7 +72,7 @@ namespace Lannetra.Components.MultiImageViewer181
         private bool _readOnlyFlagForUnsuportedFile = true;
         private Image _programIcon;
 
-        private System.Timers.Timer _aTimer = new System.Timers.Timer();
+        private System.Timers.Timer _openButtonTimer = new System.Timers.Timer();
         private bool _openButtonPressedFlag;
         private string _programName;
         public event EventHandler<ExternalProgramStartedEventArgs> ExternalProgramStarted;
@@ -94,13 +94,13 @@ namespace Lannetra.Components.MultiImageViewer181
         public UnsupportedFileControl(string path, bool openInExternalAppUnsupportedFile, string unsupportedMessage)
         {
             InitializeComponent();
-            _aTimer.Elapsed += OnTimedEvent;
+            _openButtonTimer.Elapsed += OnTimedEvent;
             // After a launch, further clicks are ignored for 2000 ms.
-            _aTimer.Interval = 2000;
+            _openButtonTimer.Interval = 2000;
             _path = path;
             _openInExternalAppUnsupportedFile = openInExternalAppUnsupportedFile;
             _unsupportedMessage = unsupportedMessage;
-            InitializeUnsopprtedFileControl();
+            InitializeUnsupportedFileControl();
         }
 
         private void _btnOpenInExternalApp_Click(object sender, EventArgs e)
@@ -116,7 +116,7 @@ namespace Lannetra.Components.MultiImageViewer181
             if (!_openButtonPressedFlag)
             {
                 _openButtonPressedFlag = true;
-                _aTimer.Start();
+                _openButtonTimer.Start();
                 // With shell execute, a document path opens in the program registered for its
                 // extension.
                 var startInfo = new ProcessStartInfo
@@ -172,7 +172,7 @@ namespace Lannetra.Components.MultiImageViewer181
         private void OnTimedEvent(object source, ElapsedEventArgs e)
         {
             _openButtonPressedFlag = false;
-            _aTimer.Stop();
+            _openButtonTimer.Stop();
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace Lannetra.Components.MultiImageViewer181
         /// lookup. Any exception in the lookup falls back to the plain message with the button
         /// hidden.
         /// </summary>
-        private void InitializeUnsopprtedFileControl()
+        private void InitializeUnsupportedFileControl()
         {
             string extension = Path.GetExtension(_path);
             var fileAssociation = new FileAssociationInfo(extension);
@@ -221,17 +221,17 @@ namespace Lannetra.Components.MultiImageViewer181
                     }
                     catch (Exception)
                     {
-                        SetUnknowFileAssociationState(extension);
+                        SetUnknownFileAssociationState(extension);
                     }
                 }
                 else
-                    SetUnknowFileAssociationState(extension);
+                    SetUnknownFileAssociationState(extension);
             }
             else
-                SetUnknowFileAssociationState(extension);
+                SetUnknownFileAssociationState(extension);
         }
 
-        private void SetUnknowFileAssociationState(string extension)
+        private void SetUnknownFileAssociationState(string extension)
         {
             _lblUnsupportedMessage.Text = String.Format(Resources.ExtensionCouldNotBeOpened, extension);
             _btnOpenInExternalApp.Visible = false;

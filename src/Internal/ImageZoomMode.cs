@@ -12,9 +12,9 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
         /// Converts to double so the ratio is not cut by integer division. A zero divisor gives
         /// Infinity or NaN rather than an exception.
         /// </summary>
-        protected float CalculateZoomFactor(int value1, int value2)
+        protected float CalculateZoomFactor(int panelLength, int imageLength)
         {
-            return (float)(Convert.ToDouble(value1) / Convert.ToDouble(value2));
+            return (float)(Convert.ToDouble(panelLength) / Convert.ToDouble(imageLength));
         }
     }
 

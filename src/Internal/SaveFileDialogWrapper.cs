@@ -20,7 +20,7 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
         {
             var path = string.Empty;
 
-            var saveFileDialog1 = new SaveFileDialog
+            var saveFileDialog = new SaveFileDialog
             {
                 FileName = dialogConfiguration.DefaultName,
                 DefaultExt = dialogConfiguration.DefaultExtension,
@@ -29,8 +29,8 @@ namespace Lannetra.Components.MultiImageViewer181.Internal
             };
 
 
-            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
-                path = saveFileDialog1.FileName;
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                path = saveFileDialog.FileName;
 
             return path;
         }
